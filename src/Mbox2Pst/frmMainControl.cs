@@ -563,7 +563,7 @@ namespace Mbox2Pst
                         // backslash, the folder gets the default name from StringTable.Get(1584).
                         FolderInfo folderInfo = null;
                         var folderName = string.Empty;
-                        var index = _SourceFolder.LastIndexOf('\\');
+                        var index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             folderName = _SourceFolder.Substring(index + 1);
@@ -584,7 +584,7 @@ namespace Mbox2Pst
                         // "C:\Mail\Work" and file "C:\Mail\Work\2020\Jan\a.html" give
                         // "2020\Jan\a.html".
                         var relativePath = _FilesList[m].ToString().Substring(sourceLength + 1);
-                        index = _SourceFolder.LastIndexOf('\\');
+                        index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             // Each pass takes the leading directory name, reuses or adds that
@@ -593,7 +593,7 @@ namespace Mbox2Pst
                             // at "a.html".
                             while (index != -1)
                             {
-                                index = relativePath.IndexOf('\\');
+                                index = relativePath.IndexOf(Path.DirectorySeparatorChar);
                                 if (index == -1)
                                 {
                                     break;
@@ -619,7 +619,7 @@ namespace Mbox2Pst
                                 // still advances for it.
                                 var mailMessage = MailMessage.Load(_FilesList[m].ToString(), new HtmlLoadOptions());
                                 var fileName = string.Empty;
-                                var nameIndex = _FilesList[m].ToString().LastIndexOf('\\');
+                                var nameIndex = _FilesList[m].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                                 if (nameIndex != -1)
                                 {
                                     fileName = _FilesList[m].ToString().Substring(nameIndex + 1);
@@ -675,7 +675,7 @@ namespace Mbox2Pst
                 // Keeps the folder part of the PST path with its trailing backslash:
                 // "D:\Out\Backup.pst" gives "D:\Out\". A path without a backslash leaves it empty,
                 // so no folder is opened.
-                var dirIndex = txtFolderName.Text.LastIndexOf('\\');
+                var dirIndex = txtFolderName.Text.LastIndexOf(Path.DirectorySeparatorChar);
                 if (dirIndex != -1)
                 {
                     outputDir = txtFolderName.Text.Substring(0);
@@ -729,7 +729,7 @@ namespace Mbox2Pst
                         // The base name is the file name without its last extension:
                         // "C:\Mail\a.b.html" gives "a.b".
                         var baseName = string.Empty;
-                        var index = _FilesList[i].ToString().LastIndexOf('\\');
+                        var index = _FilesList[i].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             baseName = _FilesList[i].ToString().Substring(index + 1);
@@ -744,7 +744,7 @@ namespace Mbox2Pst
                         // source "C:\Mail\Work" therefore yields a "Work" folder inside the
                         // destination.
                         var targetDir = string.Empty;
-                        index = _SourceFolder.LastIndexOf('\\');
+                        index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             targetDir = _SourceFolder.Substring(index + 1);
@@ -768,12 +768,12 @@ namespace Mbox2Pst
                         // segment becomes a real folder under targetDir and is created when
                         // missing.
                         var relativePath = _FilesList[i].ToString().Substring(sourceLength + 1);
-                        index = _SourceFolder.LastIndexOf('\\');
+                        index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             while (index != -1)
                             {
-                                index = relativePath.IndexOf('\\');
+                                index = relativePath.IndexOf(Path.DirectorySeparatorChar);
                                 if (index == -1)
                                 {
                                     break;
@@ -907,7 +907,7 @@ namespace Mbox2Pst
                             break;
                         }
                         var baseName = string.Empty;
-                        var index = _FilesList[i].ToString().LastIndexOf('\\');
+                        var index = _FilesList[i].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             baseName = _FilesList[i].ToString().Substring(index + 1);
@@ -921,7 +921,7 @@ namespace Mbox2Pst
                         // folder's last segment, or the destination itself when _SourceFolder has
                         // no backslash.
                         var targetDir = string.Empty;
-                        index = _SourceFolder.LastIndexOf('\\');
+                        index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             targetDir = _SourceFolder.Substring(index + 1);
@@ -943,12 +943,12 @@ namespace Mbox2Pst
                         }
                         // Relative path and subfolder creation work as in btnDir.
                         var relativePath = _FilesList[i].ToString().Substring(sourceLength + 1);
-                        index = _SourceFolder.LastIndexOf('\\');
+                        index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             while (index != -1)
                             {
-                                index = relativePath.IndexOf('\\');
+                                index = relativePath.IndexOf(Path.DirectorySeparatorChar);
                                 if (index == -1)
                                 {
                                     break;
@@ -1064,7 +1064,7 @@ namespace Mbox2Pst
                             break;
                         }
                         var baseName = string.Empty;
-                        var index = _FilesList[i].ToString().LastIndexOf('\\');
+                        var index = _FilesList[i].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             baseName = _FilesList[i].ToString().Substring(index + 1);
@@ -1075,7 +1075,7 @@ namespace Mbox2Pst
                             }
                         }
                         var targetDir = string.Empty;
-                        index = _SourceFolder.LastIndexOf('\\');
+                        index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             targetDir = _SourceFolder.Substring(index + 1);
@@ -1096,11 +1096,11 @@ namespace Mbox2Pst
                             targetDir = txtFolderName.Text;
                         }
                         var relativePath = _FilesList[i].ToString().Substring(sourceLength + 1);
-                        if ((index = _SourceFolder.LastIndexOf('\\')) != -1)
+                        if ((index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar)) != -1)
                         {
                             while (index != -1)
                             {
-                                index = relativePath.IndexOf('\\');
+                                index = relativePath.IndexOf(Path.DirectorySeparatorChar);
                                 if (index == -1)
                                 {
                                     break;
@@ -1212,7 +1212,7 @@ namespace Mbox2Pst
                                         FillOpacity = 0.4f
                                     };
                                     pdfContentByte.SetGState(pdfGState);
-                                    pdfContentByte.SetColorFill(iTextSharp.text.BaseColor.BLUE);
+                                    pdfContentByte.SetColorFill(iTextSharp.text.BaseColor.Blue);
                                     pdfContentByte.BeginText();
                                     // Alignment 1 centres the text on the page midpoint, rotated
                                     // 45 degrees; an A4 page of 595 by 842 points puts the anchor
@@ -1297,7 +1297,7 @@ namespace Mbox2Pst
                             break;
                         }
                         var baseName = string.Empty;
-                        var index = _FilesList[i].ToString().LastIndexOf('\\');
+                        var index = _FilesList[i].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             baseName = _FilesList[i].ToString().Substring(index + 1);
@@ -1308,7 +1308,7 @@ namespace Mbox2Pst
                             }
                         }
                         var targetDir = string.Empty;
-                        index = _SourceFolder.LastIndexOf('\\');
+                        index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             targetDir = _SourceFolder.Substring(index + 1);
@@ -1329,11 +1329,11 @@ namespace Mbox2Pst
                             targetDir = txtFolderName.Text;
                         }
                         var relativePath = _FilesList[i].ToString().Substring(sourceLength + 1);
-                        if ((index = _SourceFolder.LastIndexOf('\\')) != -1)
+                        if ((index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar)) != -1)
                         {
                             while (index != -1)
                             {
-                                index = relativePath.IndexOf('\\');
+                                index = relativePath.IndexOf(Path.DirectorySeparatorChar);
                                 if (index == -1)
                                 {
                                     break;
@@ -1457,7 +1457,7 @@ namespace Mbox2Pst
             try
             {
                 var mboxName = string.Empty;
-                var index = _SourceFolder.LastIndexOf('\\');
+                var index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                 // Without a backslash in _SourceFolder, the file gets the default name from
                 // StringTable.Get(2440).
                 if (index != -1)
@@ -1548,7 +1548,7 @@ namespace Mbox2Pst
                             break;
                         }
                         var baseName = string.Empty;
-                        var index = _FilesList[i].ToString().LastIndexOf('\\');
+                        var index = _FilesList[i].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
                         {
                             baseName = _FilesList[i].ToString().Substring(index + 1);
@@ -1559,7 +1559,7 @@ namespace Mbox2Pst
                             }
                         }
                         var targetDir = string.Empty;
-                        index = _SourceFolder.LastIndexOf('\\');
+                        index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
 
                         // Destination plus the source folder's last segment, or the destination
                         // alone when the root has no backslash.
@@ -1585,11 +1585,11 @@ namespace Mbox2Pst
                         var relativePath = _FilesList[i].ToString().Substring(sourceLength + 1);
                         // Each directory segment of the relative path is created under targetDir,
                         // as in btnDir.
-                        if ((index = _SourceFolder.LastIndexOf('\\')) != -1)
+                        if ((index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar)) != -1)
                         {
                             while (index != -1)
                             {
-                                index = relativePath.IndexOf('\\');
+                                index = relativePath.IndexOf(Path.DirectorySeparatorChar);
                                 if (index == -1)
                                 {
                                     break;
@@ -2537,7 +2537,7 @@ namespace Mbox2Pst
                 {
                     LoadData(StringTable.Get(1168), openFileDialog4.FileNames);
                     // An OK result means at least one file was chosen, so index 0 exists.
-                    var index = _FilesList[0].ToString().LastIndexOf('\\');
+                    var index = _FilesList[0].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                     if (index != -1)
                     {
                         // If the first path has no backslash, _SourceFolder keeps its previous

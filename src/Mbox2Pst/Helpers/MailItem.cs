@@ -1,9 +1,9 @@
 /*
  * Holds one file name in a get/set property with no checks.
  */
-namespace Bootstrap
+namespace Mbox2Pst.Helpers
 {
-	internal class FileNameHolder
+	internal class MailItem
 	{
 		private string fileName;
 
