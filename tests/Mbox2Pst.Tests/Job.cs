@@ -91,7 +91,7 @@ namespace Mbox2Pst.Tests
 			Assert.Equal(S(7232), Window.Control("ReportBtn").Text);
 			Assert.False(Window.Control("btnSaveCancel").Visible);
 			Assert.True(Window.Control("cmdSaveType").Enabled);
-			Assert.Equal(0, ((System.Collections.ArrayList)Window.Get("_FilesList")).Count);
+			Assert.Empty((System.Collections.ArrayList)Window.Get("_FilesList"));
 		}
 
 		/// <summary>Every file the run wrote, outside the source folder.</summary>

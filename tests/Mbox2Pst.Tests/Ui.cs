@@ -1,14 +1,15 @@
 /*
- * Test helpers. MainWindow runs frmMainControl on its own UI thread as Program does through
- * Application.Run and reaches its private members by reflection; Dialogs answers the modal boxes
- * and common dialogs of Mono's WinForms from the test thread, on the thread that shows them.
+ * Test helpers. Window runs a form on its own UI thread as Program does through Application.Run,
+ * and Reflect reaches the forms' private members. Dialogs answers the modal boxes and common
+ * dialogs of Mono's WinForms from the test thread, on the thread that shows them. Every call into
+ * a UI thread and every wait gives up after a minute, so a blocked window fails its test.
  */
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Mbox2Pst;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,6 +19,8 @@ namespace Mbox2Pst.Tests
 	internal static class Reflect
 	{
 		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+		public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(60);
 
 		public static object Field(object target, string name)
 		{
@@ -47,16 +50,32 @@ namespace Mbox2Pst.Tests
 		{
 			typeof(Control).GetMethod("OnClick", Any).Invoke(control, new object[] { EventArgs.Empty });
 		}
+
+		/// <summary>Runs the function on the control's UI thread and returns its result.</summary>
+		public static object On(Control control, Func<object> function)
+		{
+			IAsyncResult call = control.BeginInvoke(function);
+			Assert.True(call.AsyncWaitHandle.WaitOne(Timeout), "The UI thread of " + control.Name + " is blocked");
+			return control.EndInvoke(call);
+		}
+
+		public static void Until(Func<bool> condition, string what)
+		{
+			DateTime end = DateTime.Now + Timeout;
+			while (!condition())
+			{
+				Assert.True(DateTime.Now < end, "Gave up waiting: " + what);
+				Thread.Sleep(20);
+			}
+		}
 	}
 
 	internal sealed class Window<T> : IDisposable where T : Form, new()
 	{
-		private readonly Thread thread;
-
 		public Window(Action<T> prepare = null)
 		{
 			ManualResetEventSlim loaded = new ManualResetEventSlim();
-			thread = new Thread(() =>
+			Thread thread = new Thread(() =>
 			{
 				T form = new T();
 				prepare?.Invoke(form);
@@ -67,25 +86,19 @@ namespace Mbox2Pst.Tests
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.IsBackground = true;
 			thread.Start();
-			Assert.True(loaded.Wait(TimeSpan.FromSeconds(30)), typeof(T).Name + " did not load");
+			Assert.True(loaded.Wait(Reflect.Timeout), typeof(T).Name + " did not load");
 		}
 
 		public T Form { get; private set; }
 
-		/// <summary>Runs the function on the form's UI thread and returns its result.</summary>
 		public object On(Func<object> function)
 		{
-			return Form.Invoke(function);
+			return Reflect.On(Form, function);
 		}
 
 		public object Get(string name)
 		{
 			return On(() => Reflect.Field(Form, name));
-		}
-
-		public void Set(string name, object value)
-		{
-			On(() => { Reflect.SetField(Form, name, value); return null; });
 		}
 
 		public Control Control(string name)
@@ -113,56 +126,52 @@ namespace Mbox2Pst.Tests
 				Form.Close();
 				return null;
 			});
-			thread.Join(TimeSpan.FromSeconds(30));
 		}
 	}
 
 	internal static class Dialogs
 	{
-		private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(60);
-
 		/// <summary>Waits for a shown form that matches and returns it.</summary>
 		public static Form Wait(Func<Form, bool> match, string what)
 		{
-			DateTime end = DateTime.Now + Timeout;
-			while (DateTime.Now < end)
+			Form found = null;
+			Reflect.Until(() =>
 			{
-				Form[] forms;
 				try
 				{
-					forms = Application.OpenForms.Cast<Form>().ToArray();
+					found = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.IsHandleCreated && form.Visible && match(form));
 				}
 				catch (InvalidOperationException)
 				{
-					continue;
 				}
-				Form found = forms.FirstOrDefault(form => form.IsHandleCreated && form.Visible && match(form));
-				if (found != null)
-				{
-					return found;
-				}
-				Thread.Sleep(50);
-			}
-			throw new TimeoutException("No " + what + " was shown");
+				return found != null;
+			}, what);
+			return found;
 		}
 
 		/// <summary>Answers the next message box and returns its text.</summary>
 		public static string Answer(DialogResult answer)
 		{
-			Form box = Wait(form => form.GetType().Name == "MessageBoxForm", "message box");
+			Form box = Wait(form => form.GetType().Name == "MessageBoxForm", "a message box");
 			string text = (string)Reflect.Field(box, "msgbox_text");
-			box.Invoke((Action)(() => box.DialogResult = answer));
+			Close(box, () => box.DialogResult = answer);
 			return text;
 		}
 
-		/// <summary>Types the paths into the open or save dialog's file name box and clicks its button.</summary>
+		/// <summary>
+		/// Opens the files' folder in the open or save dialog, as picking it in its folder list
+		/// does, types their names into the file name box, each in quotes where there are several,
+		/// and clicks the dialog's button.
+		/// </summary>
 		public static void ChooseFiles(params string[] paths)
 		{
 			CommonDialog dialog = Owner();
-			string text = paths.Length == 1 ? paths[0] : string.Join(" ", paths.Select(path => "\"" + path + "\""));
-			Run(dialog, () =>
+			Close((Form)Reflect.Field(dialog, "form"), () =>
 			{
-				((ComboBox)Reflect.Field(dialog, "fileNameComboBox")).Text = text;
+				object view = Reflect.Field(dialog, "mwfFileView");
+				view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetDirectoryName(paths[0]) });
+				string[] names = paths.Select(Path.GetFileName).ToArray();
+				((ComboBox)Reflect.Field(dialog, "fileNameComboBox")).Text = names.Length == 1 ? names[0] : "\"" + string.Join("\" \"", names) + "\"";
 				((Button)Reflect.Field(dialog, "openSaveButton")).PerformClick();
 			});
 		}
@@ -171,7 +180,7 @@ namespace Mbox2Pst.Tests
 		public static void ChooseFolder(string path)
 		{
 			FolderBrowserDialog dialog = (FolderBrowserDialog)Owner();
-			Run(dialog, () =>
+			Close((Form)Reflect.Field(dialog, "form"), () =>
 			{
 				dialog.SelectedPath = path;
 				((Button)Reflect.Field(dialog, "okButton")).PerformClick();
@@ -180,13 +189,21 @@ namespace Mbox2Pst.Tests
 
 		private static CommonDialog Owner()
 		{
-			return (CommonDialog)Reflect.Field(Wait(form => form.GetType().Name == "DialogForm", "dialog"), "owner");
+			return (CommonDialog)Reflect.Field(Wait(form => form.GetType().Name == "DialogForm", "a dialog"), "owner");
 		}
 
-		private static void Run(CommonDialog dialog, Action action)
+		/// <summary>
+		/// Runs the answer on the form's thread and waits until the form has closed, so that its
+		/// modal loop has ended before the test goes on.
+		/// </summary>
+		private static void Close(Form form, Action answer)
 		{
-			Form form = (Form)Reflect.Field(dialog, "form");
-			form.Invoke(action);
+			Reflect.On(form, () =>
+			{
+				answer();
+				return null;
+			});
+			Reflect.Until(() => form.IsDisposed || !form.Visible, "the answered " + form.GetType().Name + " to close");
 		}
 	}
 }
