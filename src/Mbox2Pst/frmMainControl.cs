@@ -2079,6 +2079,7 @@ namespace Mbox2Pst
                 {
                     // Invoke blocks the worker until the UI thread has run the call.
                     Invoke(new ProgressInvoker(openProgressProcess), Total);
+                    return;
                 }
                 // The status text is chosen from Total: 0 and 1 have fixed texts, -2 leaves the
                 // label unchanged, and any other count shows the number followed by the
