@@ -85,9 +85,13 @@ namespace Mbox2Pst.Tests
 			return result;
 		}
 
-		/// <summary>ResetUi ran: the window is ready for the next run.</summary>
+		/// <summary>
+		/// The worker has ended and ResetUi ran: the window is ready for the next run. Mono's
+		/// WinForms breaks when a worker still closes its box while the next test draws.
+		/// </summary>
 		public void AssertReady()
 		{
+			Assert.True(((System.Threading.Thread)Window.Get("_Thread")).Join(Reflect.Timeout));
 			Assert.Equal(S(7232), Window.Control("ReportBtn").Text);
 			Assert.False(Window.Control("btnSaveCancel").Visible);
 			Assert.True(Window.Control("cmdSaveType").Enabled);

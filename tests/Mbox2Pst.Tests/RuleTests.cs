@@ -35,12 +35,12 @@ namespace Mbox2Pst.Tests
 				"2021" + d + "3" + d + "5" + _ + from + _ + subject,
 				"12"
 			};
-			using (frmMainControl form = new frmMainControl())
+			using (Window<frmMainControl> window = new Window<frmMainControl>())
 			{
 				for (int pattern = 0; pattern <= 10; pattern++)
 				{
-					Reflect.SetField(form, "_NamingMethod", pattern);
-					Assert.Equal(expected[pattern], Reflect.Call(form, "GetDisplayName", message, 12));
+					Reflect.SetField(window.Form, "_NamingMethod", pattern);
+					Assert.Equal(expected[pattern], window.On(() => Reflect.Call(window.Form, "GetDisplayName", message, 12)));
 				}
 			}
 		}

@@ -1,6 +1,6 @@
 /*
- * Test helpers. Window runs a form on its own UI thread as Program does through Application.Run,
- * and Reflect reaches the forms' private members. Dialogs answers the modal boxes and common
+ * Test helpers. Window shows a form on the tests' UI thread, and Reflect reaches the forms'
+ * private members. Dialogs answers the modal boxes and common
  * dialogs of Mono's WinForms from the test thread, on the thread that shows them. Every call into
  * a UI thread and every wait gives up after a minute, so a blocked window fails its test.
  */
@@ -59,34 +59,61 @@ namespace Mbox2Pst.Tests
 			return control.EndInvoke(call);
 		}
 
-		public static void Until(Func<bool> condition, string what)
+		public static bool Within(TimeSpan time, Func<bool> condition)
 		{
-			DateTime end = DateTime.Now + Timeout;
+			DateTime end = DateTime.Now + time;
 			while (!condition())
 			{
-				Assert.True(DateTime.Now < end, "Gave up waiting: " + what);
+				if (DateTime.Now >= end)
+				{
+					return false;
+				}
 				Thread.Sleep(20);
 			}
+			return true;
+		}
+
+		public static void Until(Func<bool> condition, string what)
+		{
+			Assert.True(Within(Timeout, condition), "Gave up waiting: " + what);
 		}
 	}
 
+	/// <summary>
+	/// Shows a form on the tests' one UI thread, whose message loop runs as Application.Run runs
+	/// the program's: Mono's WinForms is not safe with many UI threads.
+	/// </summary>
 	internal sealed class Window<T> : IDisposable where T : Form, new()
 	{
+		private static readonly Control Ui = StartUi();
+
 		public Window(Action<T> prepare = null)
 		{
-			ManualResetEventSlim loaded = new ManualResetEventSlim();
-			Thread thread = new Thread(() =>
+			Form = (T)Reflect.On(Ui, () =>
 			{
 				T form = new T();
 				prepare?.Invoke(form);
-				form.Load += (sender, e) => loaded.Set();
-				Form = form;
-				Application.Run(form);
+				form.Show();
+				return form;
+			});
+		}
+
+		private static Control StartUi()
+		{
+			Control ui = null;
+			ManualResetEventSlim ready = new ManualResetEventSlim();
+			Thread thread = new Thread(() =>
+			{
+				ui = new Control();
+				IntPtr handle = ui.Handle;
+				ready.Set();
+				Application.Run();
 			});
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.IsBackground = true;
 			thread.Start();
-			Assert.True(loaded.Wait(Reflect.Timeout), typeof(T).Name + " did not load");
+			Assert.True(ready.Wait(Reflect.Timeout), "The UI thread did not start");
+			return ui;
 		}
 
 		public T Form { get; private set; }
@@ -126,6 +153,10 @@ namespace Mbox2Pst.Tests
 				Form.Close();
 				return null;
 			});
+			// Mono's GDI+ is not safe against finalizers that run while the next window draws, so
+			// the closed window's are run now.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 		}
 	}
 
@@ -194,16 +225,26 @@ namespace Mbox2Pst.Tests
 
 		/// <summary>
 		/// Runs the answer on the form's thread and waits until the form has closed, so that its
-		/// modal loop has ended before the test goes on.
+		/// modal loop has ended before the test goes on. An answer that comes before the loop has
+		/// started is lost, so it is given again while the form stays open.
 		/// </summary>
 		private static void Close(Form form, Action answer)
 		{
-			Reflect.On(form, () =>
+			Func<bool> closed = () => form.IsDisposed || !form.Visible;
+			DateTime end = DateTime.Now + Reflect.Timeout;
+			do
 			{
-				answer();
-				return null;
-			});
-			Reflect.Until(() => form.IsDisposed || !form.Visible, "the answered " + form.GetType().Name + " to close");
+				Assert.True(DateTime.Now < end, "Gave up waiting: the answered " + form.GetType().Name + " to close");
+				Reflect.On(form, () =>
+				{
+					if (!closed())
+					{
+						answer();
+					}
+					return null;
+				});
+			}
+			while (!Reflect.Within(TimeSpan.FromSeconds(2), closed));
 		}
 	}
 }
