@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using static Mbox2Pst.Tests.Job;
