@@ -529,7 +529,8 @@ namespace Mbox2Pst
         /// Worker for mode 0. It creates a Unicode PST at the txtFolderName path and adds each
         /// loaded message under an Inbox-type folder named after the source folder, rebuilding the
         /// source subfolders beneath it. It then adds the standard folders, closes the file and
-        /// reports. An exception outside the per-item handling is shown in a message box.
+        /// reports. An exception outside the per-item handling resets the form and is shown in a
+        /// message box.
         /// </summary>
         private void StartSaveAS()
         {
@@ -700,6 +701,7 @@ namespace Mbox2Pst
             }
             catch (Exception ex)
             {
+                ResetUi();
                 MessageBox.Show(ex.Message);
             }
         }
@@ -1524,6 +1526,7 @@ namespace Mbox2Pst
             }
             catch
             {
+                ResetUi();
             }
         }
 

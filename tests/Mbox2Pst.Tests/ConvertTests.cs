@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using iTextSharp.text.pdf;
 using MimeKit;
 using Xunit;
@@ -32,6 +34,29 @@ namespace Mbox2Pst.Tests
 				Assert.Contains("Body text B", text);
 				Assert.Contains("Folder: /" + S(1584) + "/\n", text);
 				Assert.Contains("Folder: /" + S(1684) + "/\n", text);
+			}
+		}
+
+		[Fact]
+		public void AStoreThatCannotBeWrittenLeavesTheWindowReady()
+		{
+			using (Job job = new Job())
+			{
+				string page = job.Write("a.html", TitledPage);
+				// A folder stands where the MBOX file goes.
+				Directory.CreateDirectory(Path.Combine(job.Root, "out") + S(7565) + DateTime.Now.ToString(S(7532)) + S(2101) + "in" + S(2455));
+				job.Select(page);
+				job.Choose("cmdSaveType", 5);
+				job.Window.Click("ConvertBtn");
+				Dialogs.ChooseFolder(Path.Combine(job.Root, "out"));
+				Reflect.Until(() => job.Window.Get("_Thread") != null, "the worker to start");
+				job.AssertReady();
+				job.Select(page);
+				job.Choose("cmdSaveType", 0);
+				job.Window.Click("ConvertBtn");
+				Dialogs.ChooseFiles("/sys/x.pst");
+				Assert.Contains("/sys/x.pst", Dialogs.Answer(DialogResult.OK));
+				job.AssertReady();
 			}
 		}
 
