@@ -1127,6 +1127,8 @@ namespace Mbox2Pst
                         // The load sits outside the inner try, so a file that cannot be read as a
                         // message skips both its PDF and its progress update.
                         var mailMessage = MailMessage.Load(_FilesList[i].ToString(), new HtmlLoadOptions());
+                        PdfReader pdfReader = null;
+                        FileStream fileStream = null;
                         try
                         {
                             var outputPath = string.Empty;
@@ -1194,8 +1196,8 @@ namespace Mbox2Pst
                             // The stamped copy goes to one fixed name in the target folder and is
                             // rewritten for every file, so items must be handled one at a time.
                             var stampedPath = targetDir + StringTable.Get(2101) + StringTable.Get(2341) + StringTable.Get(2332);
-                            var pdfReader = new PdfReader(pdfPath);
-                            var fileStream = new FileStream(stampedPath, FileMode.Create);
+                            pdfReader = new PdfReader(pdfPath);
+                            fileStream = new FileStream(stampedPath, FileMode.Create);
                             // The stamper copies the source PDF into the stream; for licensed
                             // copies nothing is drawn and the copy is discarded below.
                             PdfStamper pdfStamper = new PdfStamper(pdfReader, fileStream);
@@ -1252,6 +1254,10 @@ namespace Mbox2Pst
                         }
                         catch
                         {
+                            // A failed stamp leaves the reader and the stamped copy open; closing
+                            // them frees both files.
+                            pdfReader?.Close();
+                            fileStream?.Close();
                         }
                         openProgressProcess(i + 1);
                     }
