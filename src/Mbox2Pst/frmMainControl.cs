@@ -2084,7 +2084,7 @@ namespace Mbox2Pst
                         prgProgress.Value = Total;
                     }
                 }
-                else if (lblPleaseWait.InvokeRequired)
+                else if (InvokeRequired)
                 {
                     // Invoke blocks the worker until the UI thread has run the call.
                     Invoke(new ProgressInvoker(openProgressProcess), Total);
@@ -2170,7 +2170,7 @@ namespace Mbox2Pst
         {
             try
             {
-                if (!txtLoc.InvokeRequired)
+                if (!InvokeRequired)
                 {
                     _Exceptions.Clear();
                     _ExceptionFiles.Clear();
