@@ -702,7 +702,7 @@ namespace Mbox2Pst
             catch (Exception ex)
             {
                 ResetUi();
-                MessageBox.Show(ex.Message);
+                TopMostMessageBox.Show(ex.Message, string.Empty);
             }
         }
 
