@@ -2,8 +2,8 @@
  * Drives a Windows Forms converter that turns saved HTML files into email messages with
  * Aspose.Email and writes them in the format picked in cmdSaveType. The two selection handlers
  * fill _FilesList and _SourceFolder. ConvertBtn_Click asks for a destination and starts one worker
- * on _Thread according to _Mode: StartSaveAS for 0, btnMsgs 1, btnDir 2 and 3, btnDoc 4,
- * btnDocCompact 5, btnEml 6, btnDocx 7. Each worker strips _SourceFolder from every path to
+ * on _Thread according to _Mode: SaveAsPst for 0, SaveAsMsg 1, SaveAsEml 2 and 3, SaveAsPdf 4,
+ * SaveAsMbox 5, SaveAsMhtml 6, SaveAsDoc 7. Each worker strips _SourceFolder from every path to
  * rebuild the subfolder tree, names files through GetDisplayName, checks _StopSave between items
  * and reports through openProgressProcess. Every worker ends with ResetUi, and CheckLicense
  * decides whether the 25-item cap and PDF watermark apply.
@@ -47,7 +47,7 @@ namespace Mbox2Pst
 
         /// <summary>
         /// Set true at the start of CheckLicense and cleared only when the registry value is found;
-        /// while it is true every worker stops after 25 items and btnDoc watermarks each page.
+        /// while it is true every worker stops after 25 items and SaveAsPdf watermarks each page.
         /// </summary>
         private bool _IsUnlicensed;
 
@@ -532,7 +532,7 @@ namespace Mbox2Pst
         /// reports. An exception outside the per-item handling resets the form and is shown in a
         /// message box.
         /// </summary>
-        private void StartSaveAS()
+        private void SaveAsPst()
         {
             try
             {
@@ -712,7 +712,7 @@ namespace Mbox2Pst
         /// destination. Failures at every level are caught, so a bad file only loses its own
         /// output.
         /// </summary>
-        private void btnDir()
+        private void SaveAsEml()
         {
             try
             {
@@ -766,7 +766,7 @@ namespace Mbox2Pst
                         {
                             targetDir = txtFolderName.Text;
                         }
-                        // Same relative-path walk as in StartSaveAS, but here each directory
+                        // Same relative-path walk as in SaveAsPst, but here each directory
                         // segment becomes a real folder under targetDir and is created when
                         // missing.
                         var relativePath = _FilesList[i].ToString().Substring(sourceLength + 1);
@@ -889,10 +889,10 @@ namespace Mbox2Pst
         }
 
         /// <summary>
-        /// Worker for mode 1. It follows the same per-file flow as btnDir, but saves each message
-        /// as a Unicode MSG file with the StringTable.Get(2323) extension.
+        /// Worker for mode 1. It follows the same per-file flow as SaveAsEml, but saves each
+        /// message as a Unicode MSG file with the StringTable.Get(2323) extension.
         /// </summary>
-        private void btnMsgs()
+        private void SaveAsMsg()
         {
             try
             {
@@ -919,7 +919,7 @@ namespace Mbox2Pst
                                 baseName = baseName.Substring(0, index);
                             }
                         }
-                        // Same output-root rule as btnDir: the destination plus the source
+                        // Same output-root rule as SaveAsEml: the destination plus the source
                         // folder's last segment, or the destination itself when _SourceFolder has
                         // no backslash.
                         var targetDir = string.Empty;
@@ -943,7 +943,7 @@ namespace Mbox2Pst
                         {
                             targetDir = txtFolderName.Text;
                         }
-                        // Relative path and subfolder creation work as in btnDir.
+                        // Relative path and subfolder creation work as in SaveAsEml.
                         var relativePath = _FilesList[i].ToString().Substring(sourceLength + 1);
                         index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar);
                         if (index != -1)
@@ -979,7 +979,7 @@ namespace Mbox2Pst
                             var outputPath = string.Empty;
                             var mailMessage = MailMessage.Load(_FilesList[i].ToString(), new HtmlLoadOptions());
                             // Naming, the collision suffix and the create-and-delete probe follow
-                            // btnDir, using the MSG extension.
+                            // SaveAsEml, using the MSG extension.
                             if (_NamingMethod != 0)
                             {
                                 displayName = GetDisplayName(mailMessage, i);
@@ -1051,7 +1051,7 @@ namespace Mbox2Pst
         /// the loaded MailMessage only supplies the naming fields. It then passes the PDF through
         /// iTextSharp, which stamps a diagonal watermark on every page when the copy is unlicensed.
         /// </summary>
-        private void btnDoc()
+        private void SaveAsPdf()
         {
             try
             {
@@ -1134,7 +1134,7 @@ namespace Mbox2Pst
                             var outputPath = string.Empty;
                             if (_NamingMethod != 0)
                             {
-                                // The candidate name is built and probed as in btnDir, and the
+                                // The candidate name is built and probed as in SaveAsEml, and the
                                 // probe then runs a second time on the chosen path with the same
                                 // index-based fallback.
                                 var displayName = GetDisplayName(mailMessage, i);
@@ -1284,11 +1284,11 @@ namespace Mbox2Pst
         }
 
         /// <summary>
-        /// Worker for mode 7. It uses the same folder and naming flow as btnDoc, but Aspose.Words
-        /// saves each HTML file in the Word binary format under the StringTable.Get(2431)
-        /// extension, with no watermark step.
+        /// Worker for mode 7. It uses the same folder and naming flow as SaveAsPdf, but
+        /// Aspose.Words saves each HTML file in the Word binary format under the
+        /// StringTable.Get(2431) extension, with no watermark step.
         /// </summary>
-        private void btnDocx()
+        private void SaveAsDoc()
         {
             try
             {
@@ -1363,7 +1363,7 @@ namespace Mbox2Pst
                         {
                             break;
                         }
-                        // As in btnDoc, a file that fails to load skips both its output and its
+                        // As in SaveAsPdf, a file that fails to load skips both its output and its
                         // progress update.
                         var mailMessage = MailMessage.Load(_FilesList[i].ToString(), new HtmlLoadOptions());
                         try
@@ -1371,8 +1371,8 @@ namespace Mbox2Pst
                             var outputPath = string.Empty;
                             if (_NamingMethod != 0)
                             {
-                                // Naming, the collision suffix and both probe passes match btnDoc,
-                                // using this extension.
+                                // Naming, the collision suffix and both probe passes match
+                                // SaveAsPdf, using this extension.
                                 var displayName = GetDisplayName(mailMessage, i);
                                 var candidatePath = targetDir + StringTable.Get(2101) + displayName + StringTable.Get(2431);
                                 if (File.Exists(candidatePath))
@@ -1460,7 +1460,7 @@ namespace Mbox2Pst
         /// Worker for mode 5. It appends every message to one MBOX file in the destination, named
         /// after the source folder, so neither naming patterns nor subfolder mirroring apply.
         /// </summary>
-        private void btnDocCompact()
+        private void SaveAsMbox()
         {
             try
             {
@@ -1537,10 +1537,10 @@ namespace Mbox2Pst
         }
 
         /// <summary>
-        /// Worker for mode 6. It follows the same flow as btnDir, but saves each message with the
-        /// default MHTML options under the StringTable.Get(2466) extension.
+        /// Worker for mode 6. It follows the same flow as SaveAsEml, but saves each message with
+        /// the default MHTML options under the StringTable.Get(2466) extension.
         /// </summary>
-        private void btnEml()
+        private void SaveAsMhtml()
         {
             try
             {
@@ -1593,7 +1593,7 @@ namespace Mbox2Pst
                         }
                         var relativePath = _FilesList[i].ToString().Substring(sourceLength + 1);
                         // Each directory segment of the relative path is created under targetDir,
-                        // as in btnDir.
+                        // as in SaveAsEml.
                         if ((index = _SourceFolder.LastIndexOf(Path.DirectorySeparatorChar)) != -1)
                         {
                             while (index != -1)
@@ -1626,7 +1626,7 @@ namespace Mbox2Pst
                             var displayName = string.Empty;
                             var outputPath = string.Empty;
                             var mailMessage = MailMessage.Load(_FilesList[i].ToString(), new HtmlLoadOptions());
-                            // Naming, the collision suffix and the probe follow btnDir with the
+                            // Naming, the collision suffix and the probe follow SaveAsEml with the
                             // MHTML extension.
                             if (_NamingMethod != 0)
                             {
@@ -2404,31 +2404,31 @@ namespace Mbox2Pst
                 {
                     if (_SaveDestination == StringTable.Get(7590))
                     {
-                        // Modes 2 and 3 share btnDir, which checks _Mode itself to add the extra
+                        // Modes 2 and 3 share SaveAsEml, which checks _Mode itself to add the extra
                         // suffix.
                         if (_Mode == 2 || _Mode == 3)
                         {
-                            _Thread = new Thread(btnDir);
+                            _Thread = new Thread(SaveAsEml);
                         }
                         else if (_Mode == 1)
                         {
-                            _Thread = new Thread(btnMsgs);
+                            _Thread = new Thread(SaveAsMsg);
                         }
                         else if (_Mode == 4)
                         {
-                            _Thread = new Thread(btnDoc);
+                            _Thread = new Thread(SaveAsPdf);
                         }
                         else if (_Mode == 5)
                         {
-                            _Thread = new Thread(btnDocCompact);
+                            _Thread = new Thread(SaveAsMbox);
                         }
                         else if (_Mode == 6)
                         {
-                            _Thread = new Thread(btnEml);
+                            _Thread = new Thread(SaveAsMhtml);
                         }
                         else if (_Mode == 7)
                         {
-                            _Thread = new Thread(btnDocx);
+                            _Thread = new Thread(SaveAsDoc);
                         }
                         // Controls are locked and ReportBtn is marked before Start, so a click
                         // during the run is treated as a cancel.
@@ -2444,7 +2444,7 @@ namespace Mbox2Pst
                     }
                     else if (_SaveDestination == StringTable.Get(7630))
                     {
-                        _Thread = new Thread(StartSaveAS);
+                        _Thread = new Thread(SaveAsPst);
                         if (_Thread != null)
                         {
                             ReportBtn.Text = StringTable.Get(3990);
