@@ -5,7 +5,7 @@
  * on _Thread according to _Mode: SaveAsPst for 0, SaveAsMsg 1, SaveAsEml 2 and 3, SaveAsPdf 4,
  * SaveAsMbox 5, SaveAsMhtml 6, SaveAsDoc 7. Each worker strips _SourceFolder from every path to
  * rebuild the subfolder tree, names files through GetDisplayName, checks _StopSave between items
- * and reports through openProgressProcess. Every worker ends with ResetUi, and CheckLicense
+ * and reports through ShowProgress. Every worker ends with ResetUi, and CheckLicense
  * decides whether the 25-item cap and PDF watermark apply.
  */
 #region Using directives
@@ -548,9 +548,9 @@ namespace Mbox2Pst
                 defaultFolders.Add(StringTable.Get(1644));
                 defaultFolders.Add(StringTable.Get(1663));
                 defaultFolders.Add(StringTable.Get(1684));
-                openProgressProcess(0);
+                ShowProgress(0);
                 var sourceLength = _SourceFolder.Length;
-                openProgressProcess(0);
+                ShowProgress(0);
                 for (var m = 0; m < _FilesList.Count; m++)
                 {
                     try
@@ -652,7 +652,7 @@ namespace Mbox2Pst
                         {
                         }
                         // Reports the one-based count of items handled so far.
-                        openProgressProcess(m + 1);
+                        ShowProgress(m + 1);
                     }
                     catch
                     {
@@ -716,7 +716,7 @@ namespace Mbox2Pst
         {
             try
             {
-                openProgressProcess(0);
+                ShowProgress(0);
                 // Length of the source root, used to cut the root and its following backslash off
                 // each file path.
                 var sourceLength = _SourceFolder.Length;
@@ -862,7 +862,7 @@ namespace Mbox2Pst
                         {
                         }
                         // Runs even when the save failed, since that failure is caught just above.
-                        openProgressProcess(i + 1);
+                        ShowProgress(i + 1);
                     }
                     catch { }
                 }
@@ -896,7 +896,7 @@ namespace Mbox2Pst
         {
             try
             {
-                openProgressProcess(0);
+                ShowProgress(0);
                 // Length of the source root, removed together with the next backslash from each
                 // path.
                 var sourceLength = _SourceFolder.Length;
@@ -1022,7 +1022,7 @@ namespace Mbox2Pst
                         catch
                         {
                         }
-                        openProgressProcess(i + 1);
+                        ShowProgress(i + 1);
                     }
                     catch { }
                 }
@@ -1055,7 +1055,7 @@ namespace Mbox2Pst
         {
             try
             {
-                openProgressProcess(0);
+                ShowProgress(0);
                 var sourceLength = _SourceFolder.Length;
                 for (var i = 0; i < _FilesList.Count; i++)
                 {
@@ -1259,7 +1259,7 @@ namespace Mbox2Pst
                             pdfReader?.Close();
                             fileStream?.Close();
                         }
-                        openProgressProcess(i + 1);
+                        ShowProgress(i + 1);
                     }
                     catch { }
                 }
@@ -1292,7 +1292,7 @@ namespace Mbox2Pst
         {
             try
             {
-                openProgressProcess(0);
+                ShowProgress(0);
                 // Length of the source root, cut off each path together with the following
                 // backslash.
                 var sourceLength = _SourceFolder.Length;
@@ -1432,7 +1432,7 @@ namespace Mbox2Pst
                         catch
                         {
                         }
-                        openProgressProcess(i + 1);
+                        ShowProgress(i + 1);
                     }
                     catch { }
                 }
@@ -1479,7 +1479,7 @@ namespace Mbox2Pst
                 // MboxrdStorageWriter writes the mboxrd variant of MBOX, in which body lines
                 // starting with "From " get an extra leading ">".
                 MboxrdStorageWriter outStorageWriter = new MboxrdStorageWriter(txtFolderName.Text + StringTable.Get(2101) + mboxName + StringTable.Get(2455), false);
-                openProgressProcess(0);
+                ShowProgress(0);
                 var fileIndex = 0;
                 // The increment sits after the try, so a failed item still moves on to the next
                 // index.
@@ -1508,7 +1508,7 @@ namespace Mbox2Pst
                         }
                         // Runs even when this message failed, since that failure is caught just
                         // above.
-                        openProgressProcess(fileIndex + 1);
+                        ShowProgress(fileIndex + 1);
                     }
                     catch { }
                     fileIndex++;
@@ -1544,7 +1544,7 @@ namespace Mbox2Pst
         {
             try
             {
-                openProgressProcess(0);
+                ShowProgress(0);
                 // Length of the source root, removed together with the next backslash from each
                 // path.
                 var sourceLength = _SourceFolder.Length;
@@ -1670,7 +1670,7 @@ namespace Mbox2Pst
                         catch
                         {
                         }
-                        openProgressProcess(i + 1);
+                        ShowProgress(i + 1);
                     }
                     catch { }
                 }
@@ -2064,50 +2064,50 @@ namespace Mbox2Pst
         }
 
         /// <summary>
-        /// Shows progress for Total items handled. On the UI thread it sets the count label, shows
-        /// the bar and status label, and moves the bar when Total is above zero. Off the UI thread
+        /// Shows progress for count items handled. On the UI thread it sets the count label, shows
+        /// the bar and status label, and moves the bar when count is above zero. Off the UI thread
         /// it passes the call to Invoke, which runs the whole method on the UI thread.
         /// </summary>
-        private void openProgressProcess(int Total)
+        private void ShowProgress(int count)
         {
             try
             {
                 if (!LblSubCount.InvokeRequired)
                 {
-                    LblSubCount.Text = StringTable.Get(4380) + Total;
+                    LblSubCount.Text = StringTable.Get(4380) + count;
                     prgProgress.Visible = true;
                     lblPleaseWait.Visible = true;
-                    if (Total > 0)
+                    if (count > 0)
                     {
                         // The value has to stay within the bar's range; Maximum is the file count
                         // set at selection, and workers never report more than that count.
-                        prgProgress.Value = Total;
+                        prgProgress.Value = count;
                     }
                 }
                 else if (InvokeRequired)
                 {
                     // Invoke blocks the worker until the UI thread has run the call.
-                    Invoke(new ProgressInvoker(openProgressProcess), Total);
+                    Invoke(new ProgressInvoker(ShowProgress), count);
                     return;
                 }
-                // The status text is chosen from Total: 0 and 1 have fixed texts, -2 leaves the
+                // The status text is chosen from count: 0 and 1 have fixed texts, -2 leaves the
                 // label unchanged, and any other count shows the number followed by the
                 // StringTable.Get(4517) suffix, so 37 gives "37" plus that suffix.
-                if (Total == 0)
+                if (count == 0)
                 {
                     lblPleaseWait.Visible = true;
                     lblPleaseWait.Text = StringTable.Get(4431);
                 }
-                else if (Total == 1)
+                else if (count == 1)
                 {
                     lblPleaseWait.Visible = true;
                     lblPleaseWait.Text = StringTable.Get(4484);
                 }
-                else if (Total != -2)
+                else if (count != -2)
                 {
                     lblPleaseWait.Visible = true;
                     string str = string.Empty;
-                    str = str + Total + StringTable.Get(4517);
+                    str = str + count + StringTable.Get(4517);
                     lblPleaseWait.Text = str;
                 }
             }
@@ -2567,9 +2567,8 @@ namespace Mbox2Pst
         private delegate void ResetUiHandler();
 
         /// <summary>
-        /// Signature used to run openProgressProcess with its count on the UI thread through
-        /// Invoke.
+        /// Signature used to run ShowProgress with its count on the UI thread through Invoke.
         /// </summary>
-        private delegate void ProgressInvoker(int Total);
+        private delegate void ProgressInvoker(int count);
     }
 }
