@@ -521,7 +521,7 @@ namespace Mbox2Pst
         /// Wired to saveFileDialog1.FileOk; it does nothing, so the dialog accepts whatever name is
         /// chosen.
         /// </summary>
-        private void openFileDialog1_FileOk(object sender, CancelEventArgs e)
+        private void saveFileDialog1_FileOk(object sender, CancelEventArgs e)
         {
         }
 
@@ -1747,7 +1747,7 @@ namespace Mbox2Pst
             SuspendLayout();
             openFileDialog1.FileName = StringTable.Get(2475);
             saveFileDialog1.Filter = StringTable.Get(2506);
-            saveFileDialog1.FileOk += openFileDialog1_FileOk;
+            saveFileDialog1.FileOk += saveFileDialog1_FileOk;
             Rdtfilter.Location = new System.Drawing.Point(0, 0);
             Rdtfilter.Name = StringTable.Get(2537);
             Rdtfilter.Size = new Size(104, 24);
