@@ -1,6 +1,6 @@
 /*
  * Drives a Windows Forms converter that turns saved HTML files into email messages with
- * Aspose.Email and writes them in the format picked in cmdSaveType. The two selection handlers
+ * Aspose.Email and writes them in the format picked in cmbSaveType. The two selection handlers
  * fill _FilesList and _SourceFolder. ConvertBtn_Click asks for a destination and starts one worker
  * on _Thread according to _Mode: SaveAsPst for 0, SaveAsMsg 1, SaveAsEml 2 and 3, SaveAsPdf 4,
  * SaveAsMbox 5, SaveAsMhtml 6, SaveAsDoc 7. Each worker strips _SourceFolder from every path to
@@ -70,7 +70,7 @@ namespace Mbox2Pst
         private int _NamingMethod;
 
         /// <summary>
-        /// Index chosen in cmdSaveType that selects the worker: 0 writes a PST file, 5 a single
+        /// Index chosen in cmbSaveType that selects the worker: 0 writes a PST file, 5 a single
         /// MBOX file, and the others one output file per source item.
         /// </summary>
         private int _Mode;
@@ -147,7 +147,7 @@ namespace Mbox2Pst
 
         private Button btnSaveCancel;
 
-        private ComboBox cmdSaveType;
+        private ComboBox cmbSaveType;
 
         private PictureBox SaveAsBtn;
 
@@ -381,7 +381,7 @@ namespace Mbox2Pst
             // actually changes, so _NamingMethod and _Mode are also assigned directly to be 0 in
             // either case.
             cmbNames.SelectedIndex = 0;
-            cmdSaveType.SelectedIndex = 0;
+            cmbSaveType.SelectedIndex = 0;
             _Mode = 0;
             // Mode 0 writes a PST, which has no per-file names, so the pattern list starts
             // disabled.
@@ -1695,7 +1695,7 @@ namespace Mbox2Pst
         }
 
         /// <summary>
-        /// Creates, places and wires the controls. The eight cmdSaveType entries give indexes 0 to
+        /// Creates, places and wires the controls. The eight cmbSaveType entries give indexes 0 to
         /// 7 that become _Mode, and the eleven cmbNames entries give indexes 0 to 10 that become
         /// _NamingMethod, so their order must match ConvertBtn_Click's dispatch and
         /// GetDisplayName's switch. txtLoc, txtFolderName, dgException and ReportBtn are hidden and
@@ -1729,7 +1729,7 @@ namespace Mbox2Pst
             SaveBtn = new Button();
             cmbNames = new ComboBox();
             btnSaveCancel = new Button();
-            cmdSaveType = new ComboBox();
+            cmbSaveType = new ComboBox();
             SaveAsBtn = new PictureBox();
             txtFolderName = new TextBox();
             panel1 = new Panel();
@@ -1948,10 +1948,10 @@ namespace Mbox2Pst
             btnSaveCancel.UseVisualStyleBackColor = false;
             btnSaveCancel.Visible = false;
             btnSaveCancel.Click += btnSaveCancel_Click;
-            cmdSaveType.DropDownStyle = ComboBoxStyle.DropDownList;
-            cmdSaveType.Font = new System.Drawing.Font(StringTable.Get(510), 9f, FontStyle.Bold, GraphicsUnit.Point, 0);
-            cmdSaveType.FormattingEnabled = true;
-            cmdSaveType.Items.AddRange(new object[]
+            cmbSaveType.DropDownStyle = ComboBoxStyle.DropDownList;
+            cmbSaveType.Font = new System.Drawing.Font(StringTable.Get(510), 9f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            cmbSaveType.FormattingEnabled = true;
+            cmbSaveType.Items.AddRange(new object[]
             {
                 StringTable.Get(3999),
                 StringTable.Get(4006),
@@ -1962,11 +1962,11 @@ namespace Mbox2Pst
                 StringTable.Get(4045),
                 StringTable.Get(4052)
             });
-            cmdSaveType.Location = new System.Drawing.Point(283, 227);
-            cmdSaveType.Name = StringTable.Get(4059);
-            cmdSaveType.Size = new Size(122, 26);
-            cmdSaveType.TabIndex = 86;
-            cmdSaveType.SelectedIndexChanged += cmdSaveType_SelectedIndexChanged;
+            cmbSaveType.Location = new System.Drawing.Point(283, 227);
+            cmbSaveType.Name = StringTable.Get(4059);
+            cmbSaveType.Size = new Size(122, 26);
+            cmbSaveType.TabIndex = 86;
+            cmbSaveType.SelectedIndexChanged += cmdSaveType_SelectedIndexChanged;
             SaveAsBtn.BackColor = System.Drawing.Color.Transparent;
             SaveAsBtn.Cursor = Cursors.Hand;
             SaveAsBtn.Location = new System.Drawing.Point(82, 166);
@@ -2018,7 +2018,7 @@ namespace Mbox2Pst
             base.ClientSize = new Size(668, 470);
             Controls.Add(panel1);
             Controls.Add(SaveAsBtn);
-            Controls.Add(cmdSaveType);
+            Controls.Add(cmbSaveType);
             Controls.Add(btnSaveCancel);
             Controls.Add(cmbNames);
             Controls.Add(SaveBtn);
@@ -2197,7 +2197,7 @@ namespace Mbox2Pst
                     {
                         cmbNames.Enabled = true;
                     }
-                    cmdSaveType.Enabled = true;
+                    cmbSaveType.Enabled = true;
                     btnSaveCancel.Visible = false;
                     BrowseSource.Enabled = true;
                 }
@@ -2438,7 +2438,7 @@ namespace Mbox2Pst
                             btnSaveCancel.Visible = true;
                             BrowseSource.Enabled = false;
                             cmbNames.Enabled = false;
-                            cmdSaveType.Enabled = false;
+                            cmbSaveType.Enabled = false;
                         }
                         _Thread.Start();
                     }
@@ -2451,7 +2451,7 @@ namespace Mbox2Pst
                             btnSaveCancel.Visible = true;
                             BrowseSource.Enabled = false;
                             cmbNames.Enabled = false;
-                            cmdSaveType.Enabled = false;
+                            cmbSaveType.Enabled = false;
                         }
                         _Thread.Start();
                     }
@@ -2525,7 +2525,7 @@ namespace Mbox2Pst
         private void cmdSaveType_SelectedIndexChanged(object sender, EventArgs e)
         {
             txtFolderName.Text = string.Empty;
-            _Mode = cmdSaveType.SelectedIndex;
+            _Mode = cmbSaveType.SelectedIndex;
             if (_Mode != 0 && _Mode != 5)
             {
                 cmbNames.Enabled = true;

@@ -46,13 +46,13 @@ namespace Mbox2Pst.Tests
 				// A folder stands where the MBOX file goes.
 				Directory.CreateDirectory(Path.Combine(job.Root, "out") + S(7565) + DateTime.Now.ToString(S(7532)) + S(2101) + "in" + S(2455));
 				job.Select(page);
-				job.Choose("cmdSaveType", 5);
+				job.Choose("cmbSaveType", 5);
 				job.Window.Click("ConvertBtn");
 				Dialogs.ChooseFolder(Path.Combine(job.Root, "out"));
 				Reflect.Until(() => job.Window.Get("_Thread") != null, "the worker to start");
 				job.AssertReady();
 				job.Select(page);
-				job.Choose("cmdSaveType", 0);
+				job.Choose("cmbSaveType", 0);
 				job.Window.Click("ConvertBtn");
 				Dialogs.ChooseFiles("/sys/x.pst");
 				Assert.Contains("/sys/x.pst", Dialogs.Answer(DialogResult.OK));

@@ -63,7 +63,7 @@ namespace Mbox2Pst.Tests
 		/// </summary>
 		public string Convert(int mode)
 		{
-			Choose("cmdSaveType", mode);
+			Choose("cmbSaveType", mode);
 			Window.Click("ConvertBtn");
 			if (mode == 0)
 			{
@@ -94,7 +94,7 @@ namespace Mbox2Pst.Tests
 			Assert.True(((System.Threading.Thread)Window.Get("_Thread")).Join(Reflect.Timeout));
 			Assert.Equal(S(7232), Window.Control("ReportBtn").Text);
 			Assert.False(Window.Control("btnSaveCancel").Visible);
-			Assert.True(Window.Control("cmdSaveType").Enabled);
+			Assert.True(Window.Control("cmbSaveType").Enabled);
 			Assert.Empty((System.Collections.ArrayList)Window.Get("_FilesList"));
 		}
 

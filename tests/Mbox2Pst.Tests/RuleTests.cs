@@ -51,7 +51,7 @@ namespace Mbox2Pst.Tests
 			using (Job job = new Job())
 			{
 				job.Select(job.Write("a.html", TitledPage), job.Write("c.html", TitledPage));
-				job.Choose("cmdSaveType", 2);
+				job.Choose("cmbSaveType", 2);
 				job.Choose("cmbNames", 1);
 				job.Convert(2);
 				DateTime today = DateTime.Now;
@@ -91,7 +91,7 @@ namespace Mbox2Pst.Tests
 				};
 				using (Process writer = Process.Start(start))
 				{
-					job.Choose("cmdSaveType", 2);
+					job.Choose("cmbSaveType", 2);
 					job.Window.Click("ConvertBtn");
 					Dialogs.ChooseFolder(Path.Combine(job.Root, "out"));
 					Reflect.Until(() => File.Exists(first + ".open"), "the worker to open the first source");
