@@ -78,7 +78,7 @@ namespace Mbox2Pst
         /// <summary>
         /// Root whose length is cut from each file path to get its relative path, so every entry in
         /// _FilesList must start with it; BrowseSource_Click sets it to the chosen folder and
-        /// SaveAsBtn_Click to the first selected file's folder.
+        /// SelectFilesBtn_Click to the first selected file's folder.
         /// </summary>
         private string _SourceFolder;
 
@@ -149,7 +149,7 @@ namespace Mbox2Pst
 
         private ComboBox cmbSaveType;
 
-        private PictureBox SaveAsBtn;
+        private PictureBox SelectFilesBtn;
 
         /// <summary>
         /// Hidden, disabled box holding the destination: the PST file path in mode 0, otherwise the
@@ -1730,7 +1730,7 @@ namespace Mbox2Pst
             cmbNames = new ComboBox();
             btnSaveCancel = new Button();
             cmbSaveType = new ComboBox();
-            SaveAsBtn = new PictureBox();
+            SelectFilesBtn = new PictureBox();
             txtFolderName = new TextBox();
             panel1 = new Panel();
             label2 = new Label();
@@ -1742,7 +1742,7 @@ namespace Mbox2Pst
             ((ISupportInitialize)ExitBtn).BeginInit();
             ((ISupportInitialize)FacebookBtn).BeginInit();
             ((ISupportInitialize)ConvertBtn).BeginInit();
-            ((ISupportInitialize)SaveAsBtn).BeginInit();
+            ((ISupportInitialize)SelectFilesBtn).BeginInit();
             panel1.SuspendLayout();
             SuspendLayout();
             openFileDialog1.FileName = StringTable.Get(2475);
@@ -1967,14 +1967,14 @@ namespace Mbox2Pst
             cmbSaveType.Size = new Size(122, 26);
             cmbSaveType.TabIndex = 86;
             cmbSaveType.SelectedIndexChanged += cmdSaveType_SelectedIndexChanged;
-            SaveAsBtn.BackColor = System.Drawing.Color.Transparent;
-            SaveAsBtn.Cursor = Cursors.Hand;
-            SaveAsBtn.Location = new System.Drawing.Point(82, 166);
-            SaveAsBtn.Name = StringTable.Get(4096);
-            SaveAsBtn.Size = new Size(136, 36);
-            SaveAsBtn.TabIndex = 87;
-            SaveAsBtn.TabStop = false;
-            SaveAsBtn.Click += SaveAsBtn_Click;
+            SelectFilesBtn.BackColor = System.Drawing.Color.Transparent;
+            SelectFilesBtn.Cursor = Cursors.Hand;
+            SelectFilesBtn.Location = new System.Drawing.Point(82, 166);
+            SelectFilesBtn.Name = StringTable.Get(4096);
+            SelectFilesBtn.Size = new Size(136, 36);
+            SelectFilesBtn.TabIndex = 87;
+            SelectFilesBtn.TabStop = false;
+            SelectFilesBtn.Click += SelectFilesBtn_Click;
             txtFolderName.BackColor = System.Drawing.Color.White;
             txtFolderName.Enabled = false;
             txtFolderName.Location = new System.Drawing.Point(603, 198);
@@ -2017,7 +2017,7 @@ namespace Mbox2Pst
             BackgroundImageLayout = ImageLayout.None;
             base.ClientSize = new Size(668, 470);
             Controls.Add(panel1);
-            Controls.Add(SaveAsBtn);
+            Controls.Add(SelectFilesBtn);
             Controls.Add(cmbSaveType);
             Controls.Add(btnSaveCancel);
             Controls.Add(cmbNames);
@@ -2056,7 +2056,7 @@ namespace Mbox2Pst
             ((ISupportInitialize)ExitBtn).EndInit();
             ((ISupportInitialize)FacebookBtn).EndInit();
             ((ISupportInitialize)ConvertBtn).EndInit();
-            ((ISupportInitialize)SaveAsBtn).EndInit();
+            ((ISupportInitialize)SelectFilesBtn).EndInit();
             panel1.ResumeLayout(false);
             panel1.PerformLayout();
             ResumeLayout(false);
@@ -2539,7 +2539,7 @@ namespace Mbox2Pst
         /// as _SourceFolder. When all files share that folder, each relative path is just the file
         /// name, so outputs land directly in the folder named after it.
         /// </summary>
-        private void SaveAsBtn_Click(object sender, EventArgs e)
+        private void SelectFilesBtn_Click(object sender, EventArgs e)
         {
             try
             {

@@ -47,7 +47,7 @@ namespace Mbox2Pst.Tests
 
 		public void Select(params string[] paths)
 		{
-			Window.Click("SaveAsBtn");
+			Window.Click("SelectFilesBtn");
 			Dialogs.ChooseFiles(paths);
 		}
 
