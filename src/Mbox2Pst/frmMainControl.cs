@@ -242,7 +242,7 @@ namespace Mbox2Pst
         /// names, chosen by comparing dirflag with StringTable.Get(1168). It then updates the count
         /// label, rebinds the grid and sets the progress bar maximum so one step equals one file.
         /// </summary>
-        private void LoadData(string dirflag, string[] filename)
+        private void LoadData(string dirflag, string[] fileNames)
         {
             string path;
             int counter;
@@ -272,7 +272,7 @@ namespace Mbox2Pst
             }
             else
             {
-                foreach (string file in filename)
+                foreach (string file in fileNames)
                 {
                     path = file;
                     // Every given name goes into the work list, but a grid row is added only for a
@@ -408,10 +408,10 @@ namespace Mbox2Pst
 
         /// <summary>
         /// Builds an output base name from the message's subject, sender and date according to
-        /// _NamingMethod; flag is the item index and is returned as text for pattern 10. Any other
+        /// _NamingMethod; index is the item index and is returned as text for pattern 10. Any other
         /// pattern number, including 0, yields an empty string.
         /// </summary>
-        private string GetDisplayName(MailMessage msg, int flag)
+        private string GetDisplayName(MailMessage msg, int index)
         {
             string subject = string.Empty;
             string from = string.Empty;
@@ -513,7 +513,7 @@ namespace Mbox2Pst
                 // Pattern 10 ignores the message and uses the position in _FilesList, so the
                 // thirteenth file gets "12".
                 case 10:
-                    return flag.ToString();
+                    return index.ToString();
             }
         }
 
