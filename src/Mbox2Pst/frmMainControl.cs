@@ -244,9 +244,6 @@ namespace Mbox2Pst
         /// </summary>
         private void LoadData(string dirflag, string[] fileNames)
         {
-            string path;
-            int counter;
-            MailItem item = null;
             // Only the work list is cleared here; _Exceptions and _ExceptionFiles keep their
             // earlier entries.
             _FilesList.Clear();
@@ -255,15 +252,14 @@ namespace Mbox2Pst
                 string[] files = Directory.GetFiles(txtLoc.Text.Trim(), StringTable.Get(1177), SearchOption.AllDirectories);
                 foreach (string file in files)
                 {
-                    path = file;
                     // The folder branch keeps every match of the search pattern except names whose
                     // lower-case form ends with either excluded suffix.
-                    if (!path.ToLower().EndsWith(StringTable.Get(1184)) && !path.ToLower().EndsWith(StringTable.Get(1193)))
+                    if (!file.ToLower().EndsWith(StringTable.Get(1184)) && !file.ToLower().EndsWith(StringTable.Get(1193)))
                     {
-                        _FilesList.Add(path);
-                        item = new MailItem
+                        _FilesList.Add(file);
+                        MailItem item = new MailItem
                         {
-                            FileName = path
+                            FileName = file
                         };
                         _Counter++;
                         _Exceptions.Add(item);
@@ -274,33 +270,28 @@ namespace Mbox2Pst
             {
                 foreach (string file in fileNames)
                 {
-                    path = file;
                     // Every given name goes into the work list, but a grid row is added only for a
                     // path not seen before.
-                    _FilesList.Add(path);
-                    if (!_ExceptionFiles.Contains(path))
+                    _FilesList.Add(file);
+                    if (!_ExceptionFiles.Contains(file))
                     {
-                        item = new MailItem
+                        MailItem item = new MailItem
                         {
-                            FileName = path
+                            FileName = file
                         };
                         _Counter++;
                         _Exceptions.Add(item);
-                        _ExceptionFiles.Add(path);
+                        _ExceptionFiles.Add(file);
                     }
                 }
             }
             if (_FilesList.Count != 0)
             {
-                Label label = label3;
-                counter = _FilesList.Count;
-                label.Text = counter + StringTable.Get(1202);
+                label3.Text = _FilesList.Count + StringTable.Get(1202);
             }
             else
             {
-                Label label = label3;
-                counter = _FilesList.Count;
-                label.Text = counter + StringTable.Get(1202);
+                label3.Text = _FilesList.Count + StringTable.Get(1202);
             }
             // Setting DataSource to null first makes the grid re-read the changed ArrayList, which
             // raises no change notifications of its own.
@@ -679,8 +670,7 @@ namespace Mbox2Pst
                 var dirIndex = txtFolderName.Text.LastIndexOf(Path.DirectorySeparatorChar);
                 if (dirIndex != -1)
                 {
-                    outputDir = txtFolderName.Text.Substring(0);
-                    outputDir = outputDir.Remove(dirIndex + 1);
+                    outputDir = txtFolderName.Text.Remove(dirIndex + 1);
                 }
                 // ResetUi clears txtFolderName, so everything needed from it is read first;
                 // ResetUi moves itself onto the UI thread.
@@ -1189,14 +1179,13 @@ namespace Mbox2Pst
                                     outputPath = targetDir + StringTable.Get(2101) + baseName + StringTable.Get(1578) + i.ToString() + StringTable.Get(2332);
                                 }
                             }
-                            var pdfPath = outputPath;
                             // Aspose.Words reads the HTML file itself and takes the output format
                             // from the path's extension.
-                            new Aspose.Words.Document(_FilesList[i].ToString()).Save(pdfPath);
+                            new Aspose.Words.Document(_FilesList[i].ToString()).Save(outputPath);
                             // The stamped copy goes to one fixed name in the target folder and is
                             // rewritten for every file, so items must be handled one at a time.
                             var stampedPath = targetDir + StringTable.Get(2101) + StringTable.Get(2341) + StringTable.Get(2332);
-                            pdfReader = new PdfReader(pdfPath);
+                            pdfReader = new PdfReader(outputPath);
                             fileStream = new FileStream(stampedPath, FileMode.Create);
                             // The stamper copies the source PDF into the stream; for licensed
                             // copies nothing is drawn and the copy is discarded below.
@@ -1236,9 +1225,9 @@ namespace Mbox2Pst
                             {
                                 if (File.Exists(stampedPath))
                                 {
-                                    if (File.Exists(pdfPath))
+                                    if (File.Exists(outputPath))
                                     {
-                                        File.Delete(pdfPath);
+                                        File.Delete(outputPath);
                                     }
                                     File.Copy(stampedPath, outputPath);
                                     File.Delete(stampedPath);
@@ -2015,7 +2004,7 @@ namespace Mbox2Pst
             BackColor = System.Drawing.SystemColors.ButtonHighlight;
             BackgroundImage = (Image)componentResourceManager.GetObject(StringTable.Get(4308));
             BackgroundImageLayout = ImageLayout.None;
-            base.ClientSize = new Size(668, 470);
+            ClientSize = new Size(668, 470);
             Controls.Add(panel1);
             Controls.Add(SelectFilesBtn);
             Controls.Add(cmbSaveType);
@@ -2106,9 +2095,7 @@ namespace Mbox2Pst
                 else if (count != -2)
                 {
                     lblPleaseWait.Visible = true;
-                    string str = string.Empty;
-                    str = str + count + StringTable.Get(4517);
-                    lblPleaseWait.Text = str;
+                    lblPleaseWait.Text = count + StringTable.Get(4517);
                 }
             }
             catch
@@ -2217,9 +2204,7 @@ namespace Mbox2Pst
         /// </summary>
         private void FormClosingHandler(object sender, FormClosingEventArgs e)
         {
-            var text = StringTable.Get(7268);
-            var buttons = MessageBoxButtons.YesNo;
-            if (MessageBox.Show(text, _MessageCaption, buttons, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (MessageBox.Show(StringTable.Get(7268), _MessageCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 Process.GetCurrentProcess().Kill();
                 return;
@@ -2258,15 +2243,11 @@ namespace Mbox2Pst
                     }
                     if (_FilesList.Count != 0)
                     {
-                        Label label = label3;
-                        var counter = _FilesList.Count;
-                        label.Text = counter + StringTable.Get(1202);
+                        label3.Text = _FilesList.Count + StringTable.Get(1202);
                     }
                     else
                     {
-                        Label label = label3;
-                        var counter = _FilesList.Count;
-                        label.Text = counter + StringTable.Get(1202);
+                        label3.Text = _FilesList.Count + StringTable.Get(1202);
                     }
                     dgException.DataSource = null;
                     dgException.DataSource = _Exceptions;
@@ -2291,9 +2272,7 @@ namespace Mbox2Pst
         /// </summary>
         private void ExitBtn_Click(object sender, EventArgs e)
         {
-            var text = StringTable.Get(7268);
-            var buttons = MessageBoxButtons.YesNo;
-            if (MessageBox.Show(text, _MessageCaption, buttons, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (MessageBox.Show(StringTable.Get(7268), _MessageCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 Process.GetCurrentProcess().Kill();
             }
@@ -2336,9 +2315,7 @@ namespace Mbox2Pst
                         // on to more items; answering No resumes it unchanged.
                         _Thread.Suspend();
                     }
-                    var text = StringTable.Get(7414);
-                    var buttons = MessageBoxButtons.YesNo;
-                    if (MessageBox.Show(text, _MessageCaption, buttons, MessageBoxIcon.Question) == DialogResult.Yes)
+                    if (MessageBox.Show(StringTable.Get(7414), _MessageCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
                         _StopSave = true;
                     }
@@ -2352,13 +2329,10 @@ namespace Mbox2Pst
                     }
                     return;
                 }
-                MessageBoxButtons buttons2;
                 // An empty file list stops here with a warning.
                 if (_FilesList.Count == 0)
                 {
-                    var text = StringTable.Get(7477);
-                    buttons2 = MessageBoxButtons.OK;
-                    MessageBox.Show(text, _MessageCaption, buttons2, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(StringTable.Get(7477), _MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
                 string pstName;
@@ -2400,7 +2374,7 @@ namespace Mbox2Pst
                 }
                 // A destination that is still empty after the dialogs ends with a warning and
                 // starts no thread.
-                if (!(txtFolderName.Text.Trim() == string.Empty))
+                if (txtFolderName.Text.Trim() != string.Empty)
                 {
                     if (_SaveDestination == StringTable.Get(7590))
                     {
@@ -2458,9 +2432,7 @@ namespace Mbox2Pst
                 }
                 else
                 {
-                    var text = StringTable.Get(7643);
-                    buttons2 = MessageBoxButtons.OK;
-                    MessageBox.Show(text, _MessageCaption, buttons2, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(StringTable.Get(7643), _MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
             catch (Exception ex)
@@ -2496,9 +2468,7 @@ namespace Mbox2Pst
                 {
                     _Thread.Suspend();
                 }
-                var text = StringTable.Get(7414);
-                var buttons = MessageBoxButtons.YesNo;
-                if (MessageBox.Show(text, _MessageCaption, buttons, MessageBoxIcon.Question) == DialogResult.Yes)
+                if (MessageBox.Show(StringTable.Get(7414), _MessageCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
                     _StopSave = true;
                 }
