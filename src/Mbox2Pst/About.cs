@@ -267,12 +267,12 @@ namespace Mbox2Pst
 
 		private void linkLabel2_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			Process process = System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendor.example/#contact"));
+			Process.Start(new ProcessStartInfo("https://www.vendor.example/#contact"));
 		}
 
 		private void linkLabel3_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			Process process = System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendor.example/#contact"));
+			Process.Start(new ProcessStartInfo("https://www.vendor.example/#contact"));
 		}
 
 		private void panel1_Paint(object sender, PaintEventArgs e)

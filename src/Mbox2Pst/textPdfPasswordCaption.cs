@@ -56,8 +56,7 @@ namespace Mbox2Pst
 				strCurrentPassword = textBox1.Text;
 				if (strCurrentPassword == string.Empty)
 				{
-					MessageBoxButtons buttons = MessageBoxButtons.OK;
-					MessageBox.Show(StringTable.Get(72), StringTable.Get(123), buttons, MessageBoxIcon.Exclamation);
+					MessageBox.Show(StringTable.Get(72), StringTable.Get(123), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}
 				PdfReader pdfReader;
@@ -69,8 +68,7 @@ namespace Mbox2Pst
 				}
 				catch
 				{
-					MessageBoxButtons buttons2 = MessageBoxButtons.OK;
-					MessageBox.Show(StringTable.Get(188), StringTable.Get(123), buttons2, MessageBoxIcon.Exclamation);
+					MessageBox.Show(StringTable.Get(188), StringTable.Get(123), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}
 				if (pdfReader != null)
