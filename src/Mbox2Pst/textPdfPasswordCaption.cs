@@ -46,10 +46,7 @@ namespace Mbox2Pst
 			Text = strFileName;
 		}
 
-		/// <summary>
-		/// InitializeComponent wires this handler to button1, not to btnResetPasswordPdf.
-		/// </summary>
-		private void btnResetPasswordPdf_Click(object sender, EventArgs e)
+		private void button1_Click(object sender, EventArgs e)
 		{
 			try
 			{
@@ -113,7 +110,7 @@ namespace Mbox2Pst
 			button1.TabIndex = 9;
 			button1.Text = StringTable.Get(442);
 			button1.UseVisualStyleBackColor = true;
-			button1.Click += btnResetPasswordPdf_Click;
+			button1.Click += button1_Click;
 			btnCancel.Location = new Point(199, 297);
 			btnCancel.Name = StringTable.Get(449);
 			btnCancel.Size = new Size(75, 23);
@@ -149,7 +146,7 @@ namespace Mbox2Pst
 			btnResetPasswordPdf.TabIndex = 14;
 			btnResetPasswordPdf.Text = StringTable.Get(642);
 			btnResetPasswordPdf.UseVisualStyleBackColor = true;
-			btnResetPasswordPdf.Click += btnResetPasswordPdf_Click_1;
+			btnResetPasswordPdf.Click += btnResetPasswordPdf_Click;
 			AutoScaleMode = AutoScaleMode.None;
 			BackColor = Color.White;
 			BackgroundImageLayout = ImageLayout.None;
@@ -177,7 +174,7 @@ namespace Mbox2Pst
 		/// <summary>
 		/// btnResetPasswordPdf closes the form without checking anything.
 		/// </summary>
-		private void btnResetPasswordPdf_Click_1(object sender, EventArgs e)
+		private void btnResetPasswordPdf_Click(object sender, EventArgs e)
 		{
 			Close();
 		}
